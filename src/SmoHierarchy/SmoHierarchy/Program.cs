@@ -48,7 +48,7 @@ namespace SmoHierarchy
                     // if there is an item iterator, print it. otherwise, iterating is not supported.
                     if (index != null)
                     {
-                        XmlElement iter = (XmlElement)e.AppendChild(doc.CreateElement(pType.Name));
+                        XmlElement iter = (XmlElement)e.AppendChild(doc.CreateElement(pType.Name.Split('`')[0]));
                         XmlAttribute attr = iter.Attributes.Append(doc.CreateAttribute("name"));
                         attr.Value = pInfo.Name;
 
